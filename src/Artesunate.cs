@@ -122,13 +122,13 @@ namespace AntimalarialDrug
 				for (int n = 0; n < 48; n++) {
 					// Bounds are 1-based and inclusive: rb=1, re=8 marks indices 0 to 7. Later
 					// stages overwrite earlier ones where ranges overlap.
-					if(rb-1<n && n < re){
+					if(rb-1<=n && n < re){
 						RTS [n] = 1;
 					}
-					if(tb-1<n && n < te){
+					if(tb-1<=n && n < te){
 						RTS [n] = 2;
 					}
-					if(sb-1<n && n < se){
+					if(sb-1<=n && n < se){
 						RTS [n] = 3;
 					}
 				}
