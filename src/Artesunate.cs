@@ -11,9 +11,8 @@ namespace AntimalarialDrug
 			public static double Efficacy (double concentration, double gamma, double EC50, double Emin, double Emax)				
 			{
 				// Emin is not used.
-				double efficacy = Emax * Math.Pow (concentration, gamma) / (
+				return Emax * Math.Pow (concentration, gamma) / (
 					Math.Pow (concentration, gamma) + Math.Pow (EC50, gamma));
-				return efficacy;
 			}
 
 			public static double ConcentrationAt (double t, double xm, double ym, double ke)
