@@ -111,7 +111,6 @@ namespace AntimalarialDrug
 					val *= Math.Exp (-bigKi [attime, 2]);
 					break;
 				default:
-					val *= 1;
 					break;
 				}
 				return val;
